@@ -133,7 +133,7 @@ public class LoadManager : MonoBehaviour
     //load appropriate scene (async or immediate)
     IEnumerator LoadSceneAndWait(string sceneName)
     {
-        async = SceneManager.LoadSceneAsync(sceneName);
+        async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
         // isLoading clears only once the new scene has fully loaded.
         yield return async;
         isLoading = false;
@@ -141,20 +141,20 @@ public class LoadManager : MonoBehaviour
 
     IEnumerator LoadSceneAndWait(int sceneIndex)
     {
-        async = SceneManager.LoadSceneAsync(sceneIndex);
+        async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneIndex);
         yield return async;
         isLoading = false;
     }
 
     void LoadSceneImmediately(string sceneName)
     {
-        SceneManager.LoadScene(sceneName);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
         isLoading = false;
     }
 
     void LoadSceneImmediately(int sceneIndex)
     {
-        SceneManager.LoadScene(sceneIndex);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(sceneIndex);
         isLoading = false;
     }
 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+//the player's gaze from the event camera
+public class PlayerLookBehavior : MonoBehaviour
+{
+    public void KillPlayer()
+    {
+    }
+}
