@@ -63,4 +63,55 @@ public class MenuTests
         Assert.Equal("GAME NAME", Application.loadedLevelName);
         Assert.DoesNotContain("Level 1", Play.output.ToString());
     }
+
+    [Fact]
+    public void ALevelButtonOpensOnceThePreviousLevelHasAScore()
+    {
+        Play.Fresh();
+        Image highlight = GameObject.Find("Level 2").GetComponent<Image>();
+        Example.Look("Level 2");
+        Play.Press(KeyCode.Mouse0);
+        Host.Run(1);
+        Assert.Equal(0, highlight.color.a);
+        Assert.DoesNotContain("play:", Play.output.ToString());
+        Assert.Equal("PROGRESS SCENE", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("Lock"));
+
+        GameManager.instance.LevelScores[1] = 1;
+        GameManager.instance.LevelScores[2] = 2;
+        LoadManager.instance.StartLoad(0);
+        Host.Run(1);
+        Assert.Null(GameObject.Find("Lock"));
+        Assert.NotNull(GameObject.Find("Chevron2"));
+        Assert.Null(GameObject.Find("Chevron3"));
+
+        highlight = GameObject.Find("Level 2").GetComponent<Image>();
+        Example.Look("Level 2");
+        Assert.Equal(1, highlight.color.a);
+        Assert.Contains("play: Level 2", Play.output.ToString());
+        Play.Press(KeyCode.Mouse0);
+        Host.Run(1);
+        Assert.Equal("Level 2", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheStartButtonHighlightsAndATapHidesTheTutorialAndStartsTheLevel()
+    {
+        Play.Fresh();
+        LoadManager.instance.StartLoad(1);
+        Host.Run(1);
+        int attempts = GameManager.instance.ConsecutiveLevelAttempts;
+        Image highlight = GameObject.Find("StartButton").GetComponent<Image>();
+        Example.Look("StartButton");
+        Assert.True(highlight.enabled);
+        Assert.Contains("play: StartButton (", Play.output.ToString());
+        Example.Look("Pulse");
+        Assert.False(highlight.enabled);
+
+        Example.Look("StartButton");
+        Play.Press(KeyCode.Mouse0);
+        Assert.Null(GameObject.Find("Tutorial"));
+        Assert.Contains("play: StartButtonSound", Play.output.ToString());
+        Assert.Equal(attempts + 1, GameManager.instance.ConsecutiveLevelAttempts);
+    }
 }
