@@ -110,7 +110,10 @@ public static class Example
         if (withShield)
         {
             controller.shieldSphere = Make("ShieldSphere", cameras, 0, 0, 0);
-            controller.shieldSphere.AddComponent<ShieldSpherePulse>();
+            ShieldSpherePulse shield = controller.shieldSphere.AddComponent<ShieldSpherePulse>();
+            shield.shieldGUI = Make("ShieldGUI", controller.shieldSphere, 0, -1, 1);
+            shield.shieldGUI.AddComponent<Image>();
+            shield.shieldGUI.SetActive(false);
         }
         return controller;
     }

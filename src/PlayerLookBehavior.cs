@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //the player's gaze: each frame a ray along the event camera's forward picks what the player looks at,
-//and the headset's trigger (mouse button 0) taps it
+//and the headset's trigger (mouse button 0) taps it. An enemy it hits is destroyed
 public class PlayerLookBehavior : MonoBehaviour
 {
     ITapActivatable lookTarget;
@@ -18,6 +18,12 @@ public class PlayerLookBehavior : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(transform.position, transform.forward, out hit))
         {
+            if (hit.collider.tag == "Enemy")
+            {
+                hit.collider.gameObject.SetActive(false);
+                GameManager.instance.ItemsDestroyed++;
+            }
+
             target = hit.collider.GetComponent<ITapActivatable>();
         }
 
