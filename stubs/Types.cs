@@ -61,8 +61,10 @@ namespace UnityEngine
             get
             {
                 if (!ownMesh && _sharedMesh != null)
+                {
                     _sharedMesh = new Mesh { name = _sharedMesh.name + " (Instance)", vertices = _sharedMesh.vertices };
-                ownMesh = true;
+                    ownMesh = true;
+                }
                 return _sharedMesh;
             }
         }
