@@ -25,8 +25,7 @@ namespace UnityEngine
         {
             if (obj.destroyed)
                 return;
-            GameObject go = obj as GameObject;
-            if (go is GameObject)
+            if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToArray())
                     Destroy(child.gameObject);
