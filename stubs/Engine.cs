@@ -46,7 +46,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            return GameObject.ActiveComponents<T>().FirstOrDefault();
         }
     }
 
@@ -122,6 +122,11 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+
+        internal static IEnumerable<T> ActiveComponents<T>()
+        {
+            return all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();
+        }
 
         // Like Unity's, finds active objects only.
         public static GameObject Find(string name) { return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }

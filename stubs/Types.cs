@@ -90,21 +90,16 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static IEnumerable<SphereCollider> Colliders()
-        {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<SphereCollider>();
-        }
-
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return Colliders().Where(c => (c.transform.position - position).magnitude <= radius + c.radius).ToArray();
+            return GameObject.ActiveComponents<SphereCollider>().Where(c => (c.transform.position - position).magnitude <= radius + c.radius).ToArray();
         }
 
         // The nearest collider the ray enters; one the ray starts inside is not hit, as in Unity.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = new RaycastHit { distance = float.PositiveInfinity };
-            foreach (SphereCollider c in Colliders())
+            foreach (SphereCollider c in GameObject.ActiveComponents<SphereCollider>())
             {
                 Vector3 to = c.transform.position - origin;
                 float along = Vector3.Dot(to, direction.normalized);
