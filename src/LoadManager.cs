@@ -106,8 +106,12 @@ public class LoadManager : MonoBehaviour
             GetPlayerCameras();
         }
 
-        // Nothing loads here. The scene changes only when FinishLoad runs after the fade.
-        playerCamera.cameraFadeScript.FadeSceneOut();
+        // The scene changes when FinishLoad runs after the fade, or at once when there is no
+        // player camera to fade.
+        if (playerCamera == null)
+            FinishLoad();
+        else
+            playerCamera.cameraFadeScript.FadeSceneOut();
     }
 
     public void StartLoad(int sceneIndex)
@@ -127,7 +131,10 @@ public class LoadManager : MonoBehaviour
             GetPlayerCameras();
         }
 
-        playerCamera.cameraFadeScript.FadeSceneOut();
+        if (playerCamera == null)
+            FinishLoad();
+        else
+            playerCamera.cameraFadeScript.FadeSceneOut();
     }
 
     //load appropriate scene (async or immediate)

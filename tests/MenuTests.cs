@@ -62,6 +62,15 @@ public class MenuTests
         Host.Run(1);
         Assert.Equal("GAME NAME", Application.loadedLevelName);
         Assert.DoesNotContain("Level 1", Play.output.ToString());
+
+        // With no player camera to fade, the scene loads at once and later loads still work.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("_DeathMessageScene");
+        LoadManager.instance.StartLoad("GAME NAME");
+        Host.Frame();
+        Assert.Equal("GAME NAME", Application.loadedLevelName);
+        LoadManager.instance.StartLoad(0);
+        Host.Run(1);
+        Assert.Equal("PROGRESS SCENE", Application.loadedLevelName);
     }
 
     [Fact]
