@@ -57,11 +57,12 @@ public class MeshWobblerToBeat : MonoBehaviour, AudioProcessor.AudioCallbacks {
         for (int i = 0; i < newPos.Length; i++)
         {
             // Only vertices beyond their rest distance shrink, each frame by pulseReturnRate. With
-            // 0.8, a vertex at 4x goes to 3.2x, then 2.56x. It stops once it is at or under rest,
-            // so 1.1x ends at 0.88x.
+            // 0.8, a vertex at 4x goes to 3.2x, then 2.56x. It stops at rest, so 1.1x ends at 1x.
             if (m_Mesh.vertices[i].magnitude > initialVectors[i].magnitude)
             {
                 newPos[i] = m_Mesh.vertices[i] * pulseReturnRate;
+                if (newPos[i].magnitude < initialVectors[i].magnitude)
+                    newPos[i] = initialVectors[i];
             }
             else
             {

@@ -48,7 +48,8 @@ public class BeatTests
         wobbler.onOnbeatDetected();
         Assert.Equal(pushed, mesh.vertices);
         Host.Frame();
-        Assert.Equal(pushed.Select(v => v.magnitude > restReach ? v * 0.8f : v), mesh.vertices);
+        Vector3[] rest = Example.Cube().vertices;
+        Assert.Equal(pushed.Select((v, i) => v.magnitude <= restReach ? v : (v * 0.8f).magnitude < restReach ? rest[i] : v * 0.8f), mesh.vertices);
 
         manager.audioManager.mainMusicTrack.Stop();
         MeshWobblerToBeat auto = new GameObject("Auto").AddComponent<MeshWobblerToBeat>();
