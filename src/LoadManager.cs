@@ -107,9 +107,9 @@ public class LoadManager : MonoBehaviour
         }
 
         // The scene changes when FinishLoad runs after the fade, or at once when there is no
-        // player camera to fade.
+        // player camera to fade (the lookup above already retries for the next scene).
         if (playerCamera == null)
-            FinishLoad();
+            StartCoroutine(LoadSceneAndWait(sceneName));
         else
             playerCamera.cameraFadeScript.FadeSceneOut();
     }
@@ -132,7 +132,7 @@ public class LoadManager : MonoBehaviour
         }
 
         if (playerCamera == null)
-            FinishLoad();
+            StartCoroutine(LoadSceneAndWait(sceneIndex));
         else
             playerCamera.cameraFadeScript.FadeSceneOut();
     }
