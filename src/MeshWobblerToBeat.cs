@@ -24,7 +24,7 @@ public class MeshWobblerToBeat : MonoBehaviour, AudioProcessor.AudioCallbacks {
     private bool canPulse = true;
     
     void Start () {
-        MeshFilter mf = GetComponent(typeof (MeshFilter)) as MeshFilter;
+        MeshFilter mf = GetComponent<MeshFilter>();
         mf.sharedMesh = initialMesh;
         // Reading mf.mesh gives this object its own copy of the shared mesh. Edits stay off
         // initialMesh, which keeps the rest positions in initialVectors.

@@ -46,7 +46,7 @@ public class SceneManager : MonoBehaviour , IVisionTriggerEffect{
 	
 		// Setup the audio code
 		if(GetComponent<AudioSource>() == null) {
-			source = gameObject.AddComponent<AudioSource>() as AudioSource;
+			source = gameObject.AddComponent<AudioSource>();
 		} else {
 			source = GetComponent<AudioSource>();
 		}
