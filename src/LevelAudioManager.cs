@@ -154,9 +154,7 @@ public class LevelAudioManager : MonoBehaviour
         // Distances 3 and 4 compare as 9 and 16.
         validObjectsInRange.Sort(
             delegate(GameObject c1, GameObject c2) {
-                Vector3 tempVect = c1.transform.position - player;
-                float a = tempVect.sqrMagnitude;
-                return a.CompareTo((c2.transform.position - player).sqrMagnitude);
+                return (c1.transform.position - player).sqrMagnitude.CompareTo((c2.transform.position - player).sqrMagnitude);
             }
         );
 

@@ -70,8 +70,7 @@ public class LevelSelector : MonoBehaviour, ITapActivatable
                 mainIcon = transform.Find("InnerHex").GetComponent<Image>();
             }
 
-            Color c = new Color();
-            c = mainIcon.color;
+            Color c = mainIcon.color;
             // lockedAlpha is on a 0-255 scale, but Color alpha is 0-1. 120 gives about 0.47.
             c.a = lockedAlpha / 255.0f;
             mainIcon.color = c;
