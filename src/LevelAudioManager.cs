@@ -112,16 +112,16 @@ public class LevelAudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the first idle source and parents it to pos so the sound follows the spawned object.
+    /// Takes the first idle source and parents it to spawnedObject so the sound follows it.
     /// If every source is busy, nothing plays.
     /// </summary>
-    public void PlaySpawnSound(Transform pos)
+    public void PlaySpawnSound(Transform spawnedObject)
     {
         for (int i = 0; i < spawnSoundSources.Length; i++)
         {
             if (!spawnSoundSources[i].isPlaying)
             {
-                spawnSoundSources[i].transform.parent = pos;
+                spawnSoundSources[i].transform.parent = spawnedObject;
                 spawnSoundSources[i].transform.localPosition = Vector3.zero;
                 spawnSoundSources[i].Play();
                 break;
